@@ -28,7 +28,7 @@ namespace MetaEditor.Test
         /// <summary>
         /// Проверка файла. Файл, который нельзя открыть, дает исключение.
         /// </summary>
-        public FormatCheck3_CheckResult CheckFile(string filePath, bool noDialog)
+        public FormatCheck3_CheckResult CheckFile(string filePath, bool option)
         {
             var errors = new StringBuilder();
             var settings = new XmlReaderSettings();
