@@ -40,7 +40,7 @@ namespace CsConvert.Utils.FormatCheck
             byte[] data = Encoding.GetEncoding(1251).GetBytes(_checkResult);
             // The relative path resolves against the current directory. The FormatCheck folder
             // must exist or this throws. Any existing file is overwritten.
-            File.WriteAllBytes(System.IO.Path.GetFullPath("FormatCheck\\protocol.txt"), data);
+            File.WriteAllBytes(Path.GetFullPath("FormatCheck\\protocol.txt"), data);
         }
         #endregion
 
