@@ -95,16 +95,16 @@ namespace CsConvert.Utils.FormatCheck
                 var fileCheckResult = methodCheckFile.Invoke(_formatCheckProxyInstance, new object[] { filePath, false });
 
                 // Вытаскиваем результат проверки
-                FieldInfo protocolName = _resultType.GetField("Protocol");
-                FieldInfo checkResult = _resultType.GetField("IsSuccess");
-                var protocolPath = protocolName.GetValue(fileCheckResult) as string;
+                FieldInfo protocolField = _resultType.GetField("Protocol");
+                FieldInfo successField = _resultType.GetField("IsSuccess");
+                var protocolPath = protocolField.GetValue(fileCheckResult) as string;
 
                 // The module returns the path of a protocol file, which is read as Windows-1251
                 // text. A null or empty path gives an empty protocol.
                 protocol = string.IsNullOrEmpty(protocolPath) ? string.Empty : Encoding.GetEncoding(1251).GetString(File.ReadAllBytes(protocolPath));
                 // Unboxing throws if IsSuccess is not a bool. That failure is wrapped below like
                 // any other.
-                return (bool)checkResult.GetValue(fileCheckResult);
+                return (bool)successField.GetValue(fileCheckResult);
             }
             catch(Exception e) // переводим исключение в более специфическое для данной библиотеки
             {
