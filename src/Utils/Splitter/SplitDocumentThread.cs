@@ -3,7 +3,7 @@ using System.Threading;
 namespace CsConvert.Utils.Splitter
 {
     /// <summary>
-    /// Класс для осуществления разерезания excel-отчета на xml и для расчета перцентажа
+    /// Класс для осуществления разрезания excel-отчета на xml и для расчета перцентажа
     /// </summary>
     internal partial class SplitDocumentThread
     {
@@ -22,8 +22,7 @@ namespace CsConvert.Utils.Splitter
             _pageOrder = pageOrder;
             // The split starts as soon as the object is built, on a foreground thread, so the
             // process stays alive until the split finishes.
-            Thread oThread = new Thread(DoSplit);
-            oThread.Start();
+            new Thread(DoSplit).Start();
         }
         /// <summary>
         /// Функция для разделения excel-документа на отдельные xml-файлы
